@@ -17,10 +17,9 @@ public class CloudsGenerator : MonoBehaviour {
             Pos.x = StartPos.x;
             while (Pos.x < EndPos.x) {
                 Pos.x += Random.Range(Density/5, Density*5);
-                // Maps position to pixels as a share of the span without taking off StartPos, so
-                // this is right only when StartPos is zero.
-                int x = (int)(HeightMap.width * Pos.x / (EndPos - StartPos).x);
-                int y = (int)(HeightMap.height * Pos.z / (EndPos - StartPos).z);
+                // Maps position to pixels as a share of the span from StartPos.
+                int x = (int)(HeightMap.width * (Pos - StartPos).x / (EndPos - StartPos).x);
+                int y = (int)(HeightMap.height * (Pos - StartPos).z / (EndPos - StartPos).z);
                 // Only pixels whose green channel is at least 0.75 produce a cloud.
                 if (HeightMap.GetPixel(x, y).g < 0.75f) {
                     continue;

@@ -140,6 +140,7 @@ public class PlayerController : MonoBehaviour
         // not snap the view.
         rotationX = initialCameraRot.x;
         rotationY = initialCameraRot.y;
+        SetCursorLock(true);
     }
 
     /// <summary>
@@ -186,7 +187,12 @@ public class PlayerController : MonoBehaviour
     void LateUpdate() {
         if (Input.GetKeyDown(KeyCode.Escape)) {
             Debug.Log("Quit built game");
+            SetCursorLock(false);
             Application.Quit();
+        }
+
+        if (Input.GetKeyDown(KeyCode.R)) {
+            Respawn();
         }
 
         float _mouseX = Input.GetAxis("Mouse X");
@@ -278,9 +284,8 @@ public class PlayerController : MonoBehaviour
 
     void DistanceProbe() {
         RaycastHit _hitInfo;
-        // Casts from Camera.main rather than mainCamera and has no length limit;
-        // distanceProbeMaxDist only shows in the miss message.
-        if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out _hitInfo, Mathf.Infinity)) {
+        // Casts from Camera.main rather than mainCamera, up to distanceProbeMaxDist.
+        if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out _hitInfo, distanceProbeMaxDist)) {
             Debug.Log("Hit: " + _hitInfo.collider.name + "at " + _hitInfo.distance + " meters (Distance probe hit)");
             if (makeSphereProbes) {
                 GameObject _marker = GameObject.CreatePrimitive(PrimitiveType.Sphere);
@@ -306,8 +311,7 @@ public class PlayerController : MonoBehaviour
 
         GroundMaterial _g = defaultGroundMaterial;
 
-        // Floor tags decide the sound; missing or unknown tags fall back to defaultGroundMaterial
-        // but always play the concrete clip.
+        // Floor tags decide the sound; missing or unknown tags fall back to defaultGroundMaterial.
         switch (_tagFloor) {
             case "Concrete":
                 _g = GroundMaterial.Concrete;
@@ -350,7 +354,7 @@ public class PlayerController : MonoBehaviour
                 _g = defaultGroundMaterial;
                 if (_g != currentGroundMaterial) {
                     currentGroundMaterial = _g;
-                    SetNewFootSound(footsteps_concrete);
+                    SetNewFootSound(GetFootstepSound(_g));
                 }
                 break;
         }

@@ -246,16 +246,16 @@ namespace UnityEngine {
             Input.NextFrame();
             foreach (MonoBehaviour _b in Behaviours().Where(b => !b.awake)) {
                 _b.awake = true;
-                Send(_b, "Awake");
-                Send(_b, "OnEnable");
+                Call(_b, "Awake");
+                Call(_b, "OnEnable");
             }
             foreach (MonoBehaviour _b in Behaviours().Where(b => !b.started)) {
                 _b.started = true;
-                Send(_b, "Start");
+                Call(_b, "Start");
             }
-            foreach (MonoBehaviour _b in Behaviours().Where(b => b.started)) Send(_b, "Update");
+            foreach (MonoBehaviour _b in Behaviours().Where(b => b.started)) Call(_b, "Update");
             foreach (var _r in routines.Where(r => r.Value.wake <= now).ToList()) Resume(_r.Key, _r.Value.owner);
-            foreach (MonoBehaviour _b in Behaviours().Where(b => b.started)) Send(_b, "LateUpdate");
+            foreach (MonoBehaviour _b in Behaviours().Where(b => b.started)) Call(_b, "LateUpdate");
             Physics.Simulate(deltaTime);
             foreach (var _d in destroyQueue.Where(d => d.at <= now).ToList()) {
                 destroyQueue.Remove(_d);
@@ -274,21 +274,23 @@ namespace UnityEngine {
 
         /// <summary>What the editor's scene view does: OnDrawGizmos on every behaviour.</summary>
         public static void DrawGizmos() {
-            foreach (MonoBehaviour _b in Behaviours()) Send(_b, "OnDrawGizmos");
+            foreach (MonoBehaviour _b in Behaviours()) Call(_b, "OnDrawGizmos");
         }
 
         static List<MonoBehaviour> Behaviours() => Live<MonoBehaviour>().Where(b => b.enabled).ToList();
 
-        /// <summary>Calls a message on the behaviours of the component's object; what it throws is logged,
-        /// as the engine does.</summary>
-        internal static void Send(Component target, string message, object argument = null) {
-            foreach (MonoBehaviour _b in target.gameObject.components.OfType<MonoBehaviour>().Where(b => b.enabled).ToList()) {
-                MethodInfo _m = _b.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                try {
-                    _m?.Invoke(_b, _m.GetParameters().Length == 0 ? null : new[] { argument });
-                } catch (TargetInvocationException e) {
-                    Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
-                }
+        /// <summary>Calls a message on the behaviours of the component's object.</summary>
+        internal static void Send(Component target, string message, object argument) {
+            foreach (MonoBehaviour _b in target.gameObject.components.OfType<MonoBehaviour>().Where(b => b.enabled).ToList()) Call(_b, message, argument);
+        }
+
+        /// <summary>What the call throws is logged, as the engine does.</summary>
+        static void Call(MonoBehaviour behaviour, string message, object argument = null) {
+            MethodInfo _m = behaviour.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            try {
+                _m?.Invoke(behaviour, _m.GetParameters().Length == 0 ? null : new[] { argument });
+            } catch (TargetInvocationException e) {
+                Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
             }
         }
 
