@@ -51,6 +51,9 @@ namespace UnityEngine {
             return _clone;
         }
 
+        public static T FindObjectOfType<T>() where T : Object => Engine.Live<T>().FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.Live<T>().ToArray();
+
         public static void Destroy(Object obj, float t = 0) => Engine.destroyQueue.Add((obj, Engine.now + t));
     }
 

@@ -50,10 +50,8 @@ namespace UnityEngine {
     public class Rigidbody : Component {
         public float mass = 1;
         public Vector3 velocity;
-        internal bool sleeping;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) {
-            sleeping = false;
             velocity += mode == ForceMode.Force ? force * Time.deltaTime / mass
                 : mode == ForceMode.Acceleration ? force * Time.deltaTime
                 : mode == ForceMode.Impulse ? force / mass : force;
@@ -77,7 +75,7 @@ namespace UnityEngine {
 
     public static class Physics {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-        internal static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        internal static HashSet<(Component, Collider)> touching = new HashSet<(Component, Collider)>();
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, ~0);
 
@@ -116,27 +114,24 @@ namespace UnityEngine {
             return true;
         }
 
-        /// <summary>Rigidbodies fall and bounce off solid colliders, coming to rest when slow; a moving
-        /// collider starting to overlap a trigger sends it OnTriggerEnter.</summary>
+        /// <summary>Rigidbodies fall, land on top of solid colliders and bounce while fast, with
+        /// OnCollisionEnter as a contact starts; a moving collider starting to overlap a trigger sends
+        /// it OnTriggerEnter.</summary>
         internal static void Simulate(float deltaTime) {
             List<Collider> _colliders = Engine.Live<Collider>().Where(c => c.enabled).ToList();
-            foreach (Rigidbody _body in Engine.Live<Rigidbody>().Where(b => !b.sleeping)) {
+            var _now = new HashSet<(Component, Collider)>();
+            foreach (Rigidbody _body in Engine.Live<Rigidbody>()) {
                 Collider _own = _body.GetComponent<Collider>();
-                Vector3 _before = _body.transform.position;
                 _body.velocity += gravity * deltaTime;
                 _body.transform.position += _body.velocity * deltaTime;
                 Collider _hit = _colliders.FirstOrDefault(c => _own && c != _own && !c.isTrigger && Overlap(_own, c));
-                if (_hit) {
-                    _body.transform.position = _before;
-                    _body.velocity = _body.velocity * -0.6f;
-                    if (_body.velocity.sqrMagnitude < 1) {
-                        _body.velocity = Vector3.zero;
-                        _body.sleeping = true;
-                    }
-                    Engine.Send(_body, "OnCollisionEnter", new Collision { collider = _hit });
-                }
+                if (!_hit) continue;
+                _body.transform.position += Vector3.up * (_hit.Bounds().max.y - _own.Bounds().min.y);
+                float _bounce = -0.6f * _body.velocity.y;
+                _body.velocity = new Vector3(_body.velocity.x, _bounce < 1 ? 0 : _bounce, _body.velocity.z);
+                _now.Add((_body, _hit));
+                if (!touching.Contains((_body, _hit))) Engine.Send(_body, "OnCollisionEnter", new Collision { collider = _hit });
             }
-            var _now = new HashSet<(Collider, Collider)>();
             foreach (Collider _mover in _colliders.Where(c => c is CharacterController || c.GetComponent<Rigidbody>() != null)) {
                 foreach (Collider _trigger in _colliders.Where(c => c.isTrigger && c.gameObject != _mover.gameObject && Overlap(_mover, c))) {
                     _now.Add((_mover, _trigger));
