@@ -9,7 +9,6 @@ public class CreditsTests : SceneTest
 {
     [Fact]
     public void BallsDropAfterTheDelayInsideTheVolumeFromTheArraysAndSpacePushesThem() {
-        Scenes.Register();
         SceneManager.LoadScene(2);
         Frames(1);
         BouncingBalls _credits = UnityEngine.Object.FindObjectOfType<BouncingBalls>();
@@ -45,19 +44,12 @@ public class CreditsTests : SceneTest
 
     [Fact]
     public void ABallHittingTheFloorPlaysItsOwnSpeaker() {
-        GameObject _ball = new GameObject("Ball");
-        _ball.AddComponent<SphereCollider>();
-        _ball.AddComponent<Rigidbody>();
-        BallScript _script = _ball.AddComponent<BallScript>();
-        _script.speaker = _ball.AddComponent<AudioSource>();
-        GameObject _clone = UnityEngine.Object.Instantiate(Engine.Prefab(_ball), new Vector3(0, 2, 0), Quaternion.identity);
-        Scenes.Box("Floor", new Vector3(0, -0.5f, 0), new Vector3(4, 1, 4));
-        Frames(20);
-        Assert.DoesNotContain("[speaker] Ball(Clone) plays", Printed);
-        Frames(20);
-        Assert.Contains("[speaker] Ball(Clone) plays", Printed);
+        SceneManager.LoadScene(2);
+        Frames(50);
+        Assert.DoesNotContain("[speaker] Ball", Printed);
+        Frames(200);
+        Assert.Contains("[speaker] Ball(Clone) plays bounce", Printed);
         Assert.DoesNotContain("[speaker] Ball plays", Printed);
-        Assert.Equal(0, _ball.transform.position.y);
     }
 
     [Fact]

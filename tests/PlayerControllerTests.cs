@@ -13,6 +13,7 @@ public abstract class SceneTest
 
     protected SceneTest() {
         Engine.Reset();
+        Scenes.Register();
         System.Console.SetOut(output);
     }
 
@@ -28,17 +29,19 @@ public abstract class SceneTest
         Engine.Step(0.02f);
     }
 
-    /// <summary>Steps out of a zone at the origin, then back into it.</summary>
-    protected static void Enter(PlayerController player) {
-        Frames(1);
-        player.Teleport(new Vector3(0, 0, -5), Quaternion.identity);
-        Frames(1);
-        player.Teleport(Vector3.zero, Quaternion.identity);
-        Frames(1);
+    /// <summary>Loads the level and returns its player.</summary>
+    protected static PlayerController Level() {
+        SceneManager.LoadScene(1);
+        Frames(2);
+        return Object.FindObjectOfType<PlayerController>();
     }
 
-    protected static GameObject Zone(string name) {
-        return Scenes.Box(name, new Vector3(0, 0.75f, 0), new Vector3(4, 1.5f, 1), true);
+    /// <summary>Steps to 5 units before z, then to z.</summary>
+    protected static void Enter(PlayerController player, float z) {
+        player.Teleport(new Vector3(0, 0, z - 5), Quaternion.identity);
+        Frames(1);
+        player.Teleport(new Vector3(0, 0, z), Quaternion.identity);
+        Frames(1);
     }
 
     protected int Count(string text) {
@@ -133,18 +136,14 @@ public class PlayerControllerTests : SceneTest
 
     [Fact]
     public void ReturnLoadsTheSceneToLoadAndANegativeIndexIsInvalid() {
-        bool _built = false;
-        Engine.scenes.Add(() => { });
-        Engine.scenes.Add(() => _built = true);
         PlayerController _player = Scenes.Player(Vector3.zero);
         _player.sceneToLoad = -1;
         Frames(1, KeyCode.Return);
         Assert.Contains("Invalid scene number...->-1", Printed);
-        _player.sceneToLoad = 1;
+        _player.sceneToLoad = 2;
         Frames(1);
         Frames(1, KeyCode.Return);
-        Assert.True(_built);
-        Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
         Assert.False(_player);
     }
 

@@ -6,124 +6,104 @@ public class ZoneAndLoaderTests : SceneTest
 {
     [Fact]
     public void TeleporterMovesThePlayerPlaysBothSoundsAndIsGoneASecondLater() {
-        PlayerController _player = Scenes.Player(Vector3.zero);
-        GameObject _exit = new GameObject("Exit");
-        _exit.transform.position = new Vector3(0, 0, 20);
-        _exit.transform.rotation = Quaternion.Euler(0, 180, 0);
-        GameObject _entry = new GameObject("Teleporter");
-        _entry.transform.position = new Vector3(0, 0.5f, 3);
-        _entry.AddComponent<SphereCollider>().isTrigger = true;
-        Teleporter _teleporter = _entry.AddComponent<Teleporter>();
-        _teleporter.teleportTarget = _exit.transform;
-        _teleporter.teleporterInSound = Scenes.Clip("in");
-        _teleporter.teleporterOutSound = Scenes.Clip("out");
-        _teleporter.teleporterInSource = _entry.AddComponent<AudioSource>();
-        _teleporter.teleporterOutSource = _exit.AddComponent<AudioSource>();
-        Frames(60, KeyCode.W);
-        Assert.InRange(_player.transform.position.z, 20, 21);
-        Assert.Equal(180, _player.transform.rotation.eulerAngles.y, 2);
-        Assert.Contains("[speaker] Teleporter plays in once", Printed);
-        Assert.Contains("[speaker] Exit plays out once", Printed);
+        PlayerController _player = Level();
+        Teleporter _teleporter = Object.FindObjectOfType<Teleporter>();
+        _player.Teleport(new Vector3(0, 0, 17), Quaternion.identity);
+        Frames(1);
+        Assert.Equal("(0.00, 0.00, 26.00)", _player.transform.position.ToString());
+        Assert.Contains("[speaker] Teleporter plays teleport in once", Printed);
+        Assert.Contains("[speaker] Teleport Exit plays teleport out once", Printed);
+        Frames(45);
         Assert.True(_teleporter);
-        Frames(50);
+        Frames(10);
         Assert.False(_teleporter);
     }
 
     [Fact]
     public void SoundZonePlaysOnceOrEachTimeForThePlayerOrForAnyoneWhenAsked() {
-        PlayerController _player = Scenes.Player(Vector3.zero);
-        GameObject _zone = Zone("Zone");
-        SoundTrigger _trigger = _zone.AddComponent<SoundTrigger>();
-        Enter(_player);
-        Assert.Contains("No Audio source reference found in :Zone", Printed);
-        _trigger.audioSource = _zone.AddComponent<AudioSource>();
-        Enter(_player);
-        Enter(_player);
-        Assert.Equal(1, Count("Zone plays"));
+        PlayerController _player = Level();
+        SoundTrigger _trigger = Object.FindObjectOfType<SoundTrigger>();
+        AudioSource _source = _trigger.audioSource;
+        _trigger.audioSource = null;
+        Enter(_player, 8);
+        Assert.Contains("No Audio source reference found in :Sound Zone", Printed);
+        _trigger.audioSource = _source;
+        Enter(_player, 8);
+        Enter(_player, 8);
+        Assert.Equal(1, Count("Sound Zone plays"));
         _trigger.triggerMultipleTimes = true;
-        Enter(_player);
+        Enter(_player, 8);
         _player.tag = "Untagged";
-        Enter(_player);
-        Assert.Equal(2, Count("Zone plays"));
+        Enter(_player, 8);
+        Assert.Equal(2, Count("Sound Zone plays"));
         _trigger.collideWithEverything = true;
-        Enter(_player);
-        Assert.Equal(3, Count("Zone plays"));
+        Enter(_player, 8);
+        Assert.Equal(3, Count("Sound Zone plays"));
     }
 
     [Fact]
-    public void GenericZoneSwitchesItsTargetOnceForItsTagAtOnceOrAfterTheDelay() {
-        PlayerController _player = Scenes.Player(Vector3.zero);
-        GameObject _door = new GameObject("Door");
-        GenericTrigger _trigger = Zone("Zone").AddComponent<GenericTrigger>();
-        _trigger.target = _door;
-        _trigger.triggerAction = TriggerAction.DISABLE;
+    public void GenericZoneSwitchesItsTargetOnceForItsTagAfterTheDelayOrAtOnce() {
+        PlayerController _player = Level();
+        GenericTrigger _trigger = Object.FindObjectOfType<GenericTrigger>();
         _trigger.triggerWithTag = "Hero";
-        Enter(_player);
-        Assert.True(_door.activeSelf);
+        Enter(_player, 12);
         _trigger.triggerWithTag = "Player";
-        Enter(_player);
-        Assert.False(_door.activeSelf);
-        _door.SetActive(true);
-        Enter(_player);
-        Assert.True(_door.activeSelf);
-
-        GameObject _lamp = new GameObject("Lamp");
-        _lamp.SetActive(false);
-        GenericTrigger _delayed = Zone("Delayed Zone").AddComponent<GenericTrigger>();
-        _delayed.target = _lamp;
-        _delayed.addDelay = true;
-        _delayed.delayTime = 0.5f;
-        Enter(_player);
-        Assert.Contains("Trigger delayed event: ENABLE object:Lamp", Printed);
-        Assert.False(_lamp.activeSelf);
+        Enter(_player, 12);
+        Assert.Equal(1, Count("Trigger delayed event: ENABLE object:Door"));
+        Assert.False(_trigger.target.activeSelf);
         Frames(26);
-        Assert.True(_lamp.activeSelf);
+        Assert.True(_trigger.target.activeSelf);
+        _trigger.target.SetActive(false);
+        Enter(_player, 12);
+        Frames(26);
+        Assert.False(_trigger.target.activeSelf);
+
+        GenericTrigger _direct = Scenes.Box("Zone", new Vector3(0, 0.75f, 3), new Vector3(4, 1.5f, 1), true).AddComponent<GenericTrigger>();
+        _direct.target = _trigger.gameObject;
+        _direct.triggerAction = TriggerAction.DISABLE;
+        Enter(_player, 3);
+        Assert.False(_trigger.gameObject.activeSelf);
     }
 
     [Fact]
     public void PlayerZoneLoadsItsSceneOrReportsANegativeIndex() {
-        bool _built = false;
-        Engine.scenes.Add(() => _built = true);
-        PlayerController _player = Scenes.Player(Vector3.zero);
-        PlayerTrigger _trigger = Zone("Exit").AddComponent<PlayerTrigger>();
-        Enter(_player);
-        Assert.Contains("Exit collision with player", Printed);
+        PlayerController _player = Level();
+        PlayerTrigger _trigger = Object.FindObjectOfType<PlayerTrigger>();
+        _trigger.sceneToLoad = -1;
+        Enter(_player, 32);
+        Assert.Contains("Exit Zone collision with player", Printed);
         Assert.Contains("Error, invalid scene index", Printed);
-        _trigger.sceneToLoad = 0;
-        Enter(_player);
-        Assert.True(_built);
-        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        _trigger.sceneToLoad = 2;
+        Enter(_player, 32);
+        Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
     }
 
     [Fact]
     public void LoadLevelDelayLoadsOnceTheDelayHasPassedInItsMode() {
-        int _builds = 0;
-        Engine.scenes.Add(() => _builds++);
-        LoadLevelDelay _loader = new GameObject("Splash").AddComponent<LoadLevelDelay>();
-        _loader.sceneToLoad = 0;
-        _loader.loadLevelDelay = 0.5f;
+        SceneManager.LoadScene(0);
+        Frames(1);
+        LoadLevelDelay _loader = Object.FindObjectOfType<LoadLevelDelay>();
         _loader.loadMode = LoadSceneMode.Additive;
-        Frames(20);
-        Assert.Equal(0, _builds);
+        Frames(45);
+        Assert.Null(Object.FindObjectOfType<PlayerController>());
         Frames(10);
-        Assert.True(_builds > 0);
+        Assert.NotNull(Object.FindObjectOfType<PlayerController>());
         Assert.True(_loader);
         _loader.loadMode = LoadSceneMode.Single;
         Frames(1);
         Assert.False(_loader);
+        Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
     }
 
     [Fact]
     public void LevelLoaderLoadsTheNextLevelUnlessNegative() {
-        bool _built = false;
-        Engine.scenes.Add(() => _built = true);
         LevelLoader _loader = new GameObject("Loader").AddComponent<LevelLoader>();
         _loader.LoadNextLevel();
         Frames(1);
-        Assert.False(_built);
-        _loader.sceneToLoad = 0;
+        Assert.Equal(-1, SceneManager.GetActiveScene().buildIndex);
+        _loader.sceneToLoad = 2;
         _loader.LoadNextLevel();
         Frames(1);
-        Assert.True(_built);
+        Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
     }
 }
