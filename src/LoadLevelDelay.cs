@@ -15,10 +15,10 @@ public class LoadLevelDelay : MonoBehaviour
 
     void Update() {
         timeElapsed += Time.deltaTime;
-        // Stays true every frame after the delay, so LoadLevel is called again on each Update
-        // until the scene changes.
+        // Disabled once the delay is reached, so an additive load is not repeated every frame.
         if (timeElapsed >= loadLevelDelay) {
             LoadLevel();
+            enabled = false;
         }
     }
 

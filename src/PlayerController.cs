@@ -126,6 +126,7 @@ public class PlayerController : MonoBehaviour
 
     void InitializeAudio() {
         nProbeClips = probeClips.Length;
+        currentGroundMaterial = defaultGroundMaterial;
         footstepAudioSource.clip = GetFootstepSound(defaultGroundMaterial);
     }
 
@@ -134,6 +135,10 @@ public class PlayerController : MonoBehaviour
         initialRot = transform.rotation;
         // Saved so that Respawn can put the view back to how it started.
         initialCameraRot = mainCamera.transform.localRotation.eulerAngles;
+        // Euler angles come in 0..360, so a slight upward pitch of 345 is taken as -15 for the clamp.
+        if (initialCameraRot.x > 180) {
+            initialCameraRot.x -= 360;
+        }
 
         characterController = GetComponent<CharacterController>();
         // The accumulated angles start from the camera's saved pose, so the first mouse input does
@@ -220,9 +225,9 @@ public class PlayerController : MonoBehaviour
             float _xAxis = Input.GetAxis("Horizontal");
             float _yAxis = Input.GetAxis("Vertical");
             Vector3 _moveDirection = new Vector3(_xAxis, 0, _yAxis);
-            // Input is turned by the camera's local rotation and flattened, so looking up or down
-            // does not slow walking; the vector is not renormalised.
-            _moveDirection = mainCamera.transform.localRotation * _moveDirection;
+            // Input is turned by the camera's yaw alone, so looking up or down does not slow
+            // walking.
+            _moveDirection = Quaternion.Euler(0, rotationY, 0) * _moveDirection;
             _moveDirection.y = 0;
 
             // With the defaults, running gives 2.5 × 1.5 = 3.75 units/s.
@@ -257,7 +262,9 @@ public class PlayerController : MonoBehaviour
     void SetNewFootSound(AudioClip clip) {
         footstepAudioSource.Stop();
         footstepAudioSource.clip = clip;
-        footstepAudioSource.Play();
+        if (footstepsPlaying) {
+            footstepAudioSource.Play();
+        }
     }
 
     AudioClip GetFootstepSound(GroundMaterial mat) {

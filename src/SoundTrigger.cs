@@ -50,7 +50,9 @@ public class SoundTrigger : MonoBehaviour
             }
             Gizmos.color = gizmoColor;
             // Uses the collider's size without its centre offset or the object's scale.
-            Gizmos.DrawCube(transform.position, myBoxCollider.size);
+            if (myBoxCollider) {
+                Gizmos.DrawCube(transform.position, myBoxCollider.size);
+            }
         }
     }
 }

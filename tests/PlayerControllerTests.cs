@@ -61,9 +61,12 @@ public class PlayerControllerTests : SceneTest
         Look(45, 0);
         Frames(50, KeyCode.W);
         Assert.Equal(2.5f, _player.transform.position.x, 2);
+        Look(0, 30);
+        Frames(50, KeyCode.W);
+        Assert.Equal(5, _player.transform.position.x, 2);
         _player.blockMovement = true;
         Frames(50, KeyCode.D);
-        Assert.Equal(2.5f, _player.transform.position.x, 2);
+        Assert.Equal(5, _player.transform.position.x, 2);
     }
 
     [Fact]

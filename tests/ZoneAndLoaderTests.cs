@@ -83,16 +83,18 @@ public class ZoneAndLoaderTests : SceneTest
         SceneManager.LoadScene(0);
         Frames(1);
         LoadLevelDelay _loader = Object.FindObjectOfType<LoadLevelDelay>();
+        Frames(55);
+        Assert.False(_loader);
+        Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+        SceneManager.LoadScene(0);
+        Frames(1);
+        _loader = Object.FindObjectOfType<LoadLevelDelay>();
         _loader.loadMode = LoadSceneMode.Additive;
         Frames(45);
         Assert.Null(Object.FindObjectOfType<PlayerController>());
-        Frames(10);
-        Assert.NotNull(Object.FindObjectOfType<PlayerController>());
+        Frames(20);
+        Assert.Single(Object.FindObjectsOfType<PlayerController>());
         Assert.True(_loader);
-        _loader.loadMode = LoadSceneMode.Single;
-        Frames(1);
-        Assert.False(_loader);
-        Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
     }
 
     [Fact]
