@@ -106,7 +106,7 @@ public class BouncingBalls : MonoBehaviour
     void DropBalls() {
         balls = new GameObject[howManyBalls];
         for (int i=0; i<howManyBalls; i++) {
-            GameObject _ball = Instantiate(ballPrefab) as GameObject;
+            GameObject _ball = Instantiate(ballPrefab);
             _ball.SetActive(false);
             balls[i] = _ball;
             // Positions are uniform inside the box centred on center, e.g. volume.x 100 gives x in

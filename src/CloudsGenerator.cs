@@ -24,7 +24,6 @@ public class CloudsGenerator : MonoBehaviour {
                 if (HeightMap.GetPixel(x, y).g < 0.75f) {
                     continue;
                 }
-                float Scale = ((HeightMap.GetPixel(x, y).g * 46) - 30);
                 float Opacity = ((HeightMap.GetPixel(x, y).b * 40));
                 // Width comes to blue × 200, and the height scale is fixed at 10.
                 Opacity = Opacity * 5;

@@ -24,7 +24,7 @@ public class GenericTrigger : MonoBehaviour
     private IEnumerator delayTrigger(GameObject target)
     {
         yield return new WaitForSeconds(delayTime);
-        target.SetActive(triggerAction == TriggerAction.ENABLE ? true : false);
+        target.SetActive(triggerAction == TriggerAction.ENABLE);
     }
 
     [Tooltip("Which tag to trigger collisions")]
@@ -44,7 +44,7 @@ public class GenericTrigger : MonoBehaviour
             }
             else
             {
-                target.SetActive(triggerAction == TriggerAction.ENABLE ? true : false);
+                target.SetActive(triggerAction == TriggerAction.ENABLE);
                 Debug.Log("Trigger event: " + triggerAction.ToString() + " object:" + target.name);
             }
             // Set in both branches so the trigger fires once per lifetime; it is never reset here.
