@@ -8,7 +8,7 @@ public class CloudsGenerator : MonoBehaviour {
     public Vector3 EndPos = new Vector3(100, 0, 100);
 
     void Start() {
-        int Cont = 0;
+        int Count = 0;
         Vector3 Pos = StartPos;
         // Rows go forward in z by 0.5–1.5 × Density and columns in x by 0.2–5 × Density; with
         // Density 2 that means z steps of 1–3 and x steps of 0.4–10.
@@ -24,22 +24,22 @@ public class CloudsGenerator : MonoBehaviour {
                 if (HeightMap.GetPixel(x, y).g < 0.75f) {
                     continue;
                 }
-                float Opacity = ((HeightMap.GetPixel(x, y).b * 40));
+                float Width = HeightMap.GetPixel(x, y).b * 40;
                 // Width comes to blue × 200, and the height scale is fixed at 10.
-                Opacity = Opacity * 5;
+                Width = Width * 5;
                 Pos.y = 150;
 
                 int TypeID = Random.Range(0, Prefabs.Length);
 
-                Cont += 1;
+                Count += 1;
 
                 // Throws if Prefabs is empty and a pixel passes the check.
                 GameObject Go = Instantiate(Prefabs[TypeID], Pos, Quaternion.identity);
-                Go.transform.localScale = new Vector3(Opacity, 10, Opacity);
+                Go.transform.localScale = new Vector3(Width, 10, Width);
                 Go.transform.parent = transform;
             }
         }
-        Debug.Log(Cont);
+        Debug.Log(Count);
     }
 
     void Update() {
